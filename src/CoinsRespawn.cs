@@ -3,6 +3,8 @@ using UnityEngine;
 public partial class CoinsRespawn : MonoBehaviour {
 
     GameObject coin;
+    Vector3 coinsPos;
+    Quaternion coinRot;
 	public GameObject CoinPrefab;
 	[HideInInspector]
 	public bool destroyed;
