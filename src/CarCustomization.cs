@@ -55,8 +55,6 @@ public class CarCustomization : MonoBehaviour {
 			Engine.SetActive (true);
 		}
 
-		// Shop coins live under "coins", a different key from the "Cash" that coins in play add
-		// to.
 		Coins = PlayerPrefs.GetInt ("coins");
 		Coin.text = "" + Coins;
 

@@ -35,7 +35,7 @@ public class MainMenu : MonoBehaviour
 	}
     void Update()
     {
-        Cash.text = PlayerPrefs.GetInt("Cash").ToString();
+        Cash.text = PlayerPrefs.GetInt("coins").ToString();
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             Exit_Dialogue();
@@ -118,9 +118,9 @@ public class MainMenu : MonoBehaviour
 	public void FreeCoins()
 	{
 		clicks++;
-		// The eleventh and later clicks overwrite "Cash" with 1000000.
+		// The eleventh and later clicks overwrite "coins" with 1000000.
 		if (clicks > 10) {
-			PlayerPrefs.SetInt ("Cash", 1000000);
+			PlayerPrefs.SetInt ("coins", 1000000);
 		}
 	}
 

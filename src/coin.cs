@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
-/// Pickup worth cash coins; adds to both the saved "Cash" total and this run's count.
+/// Pickup worth cash coins; adds to both the saved "coins" total and this run's count.
 /// </summary>
 public class coin : MonoBehaviour 
 {
@@ -10,7 +10,7 @@ public class coin : MonoBehaviour
 	{
 		if (other.tag == "Player") 
 		{
-			PlayerPrefs.SetInt("Cash",PlayerPrefs.GetInt("Cash")+cash);
+			PlayerPrefs.SetInt("coins",PlayerPrefs.GetInt("coins")+cash);
 			GameManager.coinsInaMatch+=cash;
             GameObject HunderedFX = Resources.Load("Hundered") as GameObject;
             GameObject ParticleFx = (GameObject)Instantiate(HunderedFX);
