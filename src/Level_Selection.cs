@@ -29,7 +29,7 @@ public class Level_Selection : MonoBehaviour
 			PlayerPrefs.SetInt ("SelectedLevel", levelNo);
 			Loading.SetActive (true);
 			Application.LoadLevel ("GamePlay");
-			Destroy (GameObject.FindGameObjectWithTag ("MMsound"));
+			Destroy (GameObject.FindGameObjectWithTag ("sound"));
 		}
 	}
 }
