@@ -20,8 +20,11 @@ public class UI_Controller : MonoBehaviour {
     void Start ()
 	{
         AdCall = FindObjectOfType<AdCalls>();
-        // Resets the run's coin count whenever a match scene starts.
+        // Resets the run's coin count and score whenever a match scene starts.
         GameManager.coinsInaMatch = 0;
+        GameManager.Score = 0;
+        SelectedLevels = PlayerPrefs.GetInt ("SelectedLevel");
+        totaltime = 60;
 		Cash.text = GameManager.coinsInaMatch.ToString ();
 		instance = this;
 	}
@@ -42,6 +45,13 @@ public class UI_Controller : MonoBehaviour {
 	{
 		if (gamerunning)
 		{
+			totaltime -= Time.deltaTime;
+			UpdateTimer (Mathf.Max (totaltime, 0));
+			if (totaltime <= 0)
+			{
+				gamerunning = GameManager.GameRunning = false;
+				LevelCompleted ();
+			}
 		}
 	}
 	/// <summary>
