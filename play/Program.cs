@@ -168,6 +168,7 @@ public static class Program
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		string verb = words.Length > 0 ? words[0] : "";
 		string arg = words.Length > 1 ? words[1] : "";
+		RCC_CarControllerV3 car = Car();
 		if (verb == "click" && words.Length is 2 or 3 && arg.Contains('.'))
 			Click(arg.Split('.')[0], arg.Split('.')[1], words.Length == 3 ? words[2] : null);
 		else if (verb == "key" && Enum.TryParse(arg, out KeyCode key)) {
@@ -176,10 +177,10 @@ public static class Program
 		} else if (verb == "wait" && float.TryParse(arg, out float seconds)) {
 			for (int i = 0; i < Math.Round(seconds * 10); i++)
 				Frame();
-		} else if (verb == "speed" && float.TryParse(arg, out float kmh) && Car() != null)
-			Car().speed = kmh;
-		else if (verb == "hit" && Find(arg) != null && Car() != null)
-			Hit(Car().gameObject, Find(arg));
+		} else if (verb == "speed" && float.TryParse(arg, out float kmh) && car != null)
+			car.speed = kmh;
+		else if (verb == "hit" && Find(arg) is GameObject other && car != null)
+			Hit(car.gameObject, other);
 		else if (verb == "show")
 			Show();
 		else
@@ -206,7 +207,7 @@ public static class Program
 	/// <summary>What a UI button does: calls the public METHOD of the active TYPE component, then runs a frame.</summary>
 	static void Click(string type, string method, string arg)
 	{
-		Component target = Engine.Active().SelectMany(g => g.components).FirstOrDefault(c => c.GetType().Name == type);
+		Component target = Engine.Components().FirstOrDefault(c => c.GetType().Name == type);
 		object value = arg == null ? null : int.TryParse(arg, out int number) ? number : Find(arg)?.GetComponent<Button>();
 		System.Reflection.MethodInfo m = target?.GetType().GetMethod(method);
 		System.Reflection.ParameterInfo[] parameters = m?.GetParameters();

@@ -48,7 +48,7 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			return Engine.Active().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+			return Engine.Components().OfType<T>().FirstOrDefault();
 		}
 	}
 
@@ -322,6 +322,8 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> Active() { return objects.Where(g => g.activeInHierarchy).ToList(); }
 
+		internal static IEnumerable<Component> Components() { return Active().SelectMany(g => g.components); }
+
 		public static IEnumerable<GameObject> Roots() { return objects.Where(g => g.transform.parent == null).ToList(); }
 
 		public static IReadOnlyDictionary<string, int> Prefs => PlayerPrefs.values;
@@ -389,7 +391,7 @@ namespace UnityEngine
 
 		static List<MonoBehaviour> Behaviours()
 		{
-			return Active().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+			return Components().OfType<MonoBehaviour>().ToList();
 		}
 
 		internal static object Call(object target, string method, params object[] args)
