@@ -13,7 +13,7 @@ public class CarCollision : MonoBehaviour {
 	
 	private void OnCollisionEnter (Collision collision)
 	{
-		if (collision.gameObject.CompareTag("TrafficCar"))
+		if (collision.gameObject.CompareTag("TrafficCar") && GameManager.GameRunning)
 		{
             
 			// Blast runs before GameRunning is cleared so the high score check in CarBlast sees

@@ -250,6 +250,7 @@ public class CarCustomization : MonoBehaviour {
 			} else {
 				NoCoins.SetActive (true);
 				PriceDialogue.SetActive (false);
+				Front.SetActive (PlayerPrefs.GetInt ("Front") == 1);
 			}
 			}
 
@@ -263,6 +264,7 @@ public class CarCustomization : MonoBehaviour {
 				} else {
 					NoCoins.SetActive (true);
 					PriceDialogue.SetActive (false);
+					Backs.SetActive (PlayerPrefs.GetInt ("Back") == 1);
 				}
 
 			}
@@ -277,6 +279,7 @@ public class CarCustomization : MonoBehaviour {
 				} else {
 					NoCoins.SetActive (true);
 					PriceDialogue.SetActive (false);
+					Silencer.SetActive (PlayerPrefs.GetInt ("Silencer") == 1);
 				}
 			}
 			if (btnName == "Engine") {
@@ -289,6 +292,7 @@ public class CarCustomization : MonoBehaviour {
 				} else {
 					NoCoins.SetActive (true);
 					PriceDialogue.SetActive (false);
+					Engine.SetActive (PlayerPrefs.GetInt ("Engine") == 1);
 				}
 			}
 		
@@ -301,6 +305,11 @@ public class CarCustomization : MonoBehaviour {
 		public void NoBuy()
 		{
 			PriceDialogue.SetActive (false);
+			// Hides the preview that Unlock showed, unless the part is owned.
+			Front.SetActive (PlayerPrefs.GetInt ("Front") == 1);
+			Backs.SetActive (PlayerPrefs.GetInt ("Back") == 1);
+			Silencer.SetActive (PlayerPrefs.GetInt ("Silencer") == 1);
+			Engine.SetActive (PlayerPrefs.GetInt ("Engine") == 1);
 		}
 
 

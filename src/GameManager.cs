@@ -17,11 +17,10 @@ public class GameManager : MonoBehaviour
 	public static int Score;
 	void Awake()
 	{
-		// A second manager destroys the existing instance component rather than itself, and
-		// instance keeps pointing at it.
+		// A second manager, from loading its scene again, destroys its own object and keeps the first.
 		if (instance != null) 
 		{
-			Destroy (instance);
+			Destroy (gameObject);
 		}
 		else 
 		{

@@ -32,6 +32,11 @@ public class MainMenu : MonoBehaviour
 			GameObject ss = (GameObject)Instantiate (MM_Sound);
 		}
 		Time.timeScale = 1;
+		// The button starts from GameManager.sound, as sound stays off when this scene loads again.
+		Sound_Check = GameManager.sound;
+		if (!Sound_Check) {
+			Sound_Btn.overrideSprite = Sound_Off;
+		}
 	}
     void Update()
     {

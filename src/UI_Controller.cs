@@ -71,8 +71,8 @@ public class UI_Controller : MonoBehaviour {
 	}
 		public void LevelCompleted()
 		{
-				// The last level is index 9; reaching it shows the game complete dialogue instead.
-				if (PlayerPrefs.GetInt ("UnlockedLevel") < 9) {
+				// The last level is index 9; completing it shows the game complete dialogue instead.
+				if (SelectedLevels < 9) {
 					// Unlocks the next level only when the completed one is the newest unlocked.
 					if (SelectedLevels == PlayerPrefs.GetInt ("UnlockedLevel")) {
 						PlayerPrefs.SetInt ("UnlockedLevel", PlayerPrefs.GetInt ("UnlockedLevel") + 1);

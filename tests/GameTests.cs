@@ -16,6 +16,7 @@ public class GameTests
 		GameManager.Score = GameManager.coinsInaMatch = 0;
 		GameManager.GameRunning = GameManager.paused = false;
 		GameManager.sound = true;
+		GameManager.instance = null;
 		System.Console.SetOut(output);
 		Program.Start();
 	}
@@ -344,7 +345,10 @@ public class GameTests
 		Assert.False(Shown("Lock1"));
 		Run("click Level_Selection.Level_Select 0", "click GamePlay.StartGame", "wait 60");
 		Assert.Equal(1, PlayerPrefs.GetInt("UnlockedLevel"));
+		Run("click UI_Controller.MainMenu", "click MainMenu.Play", "click CarCustomization.LevelSelect", "click Level_Selection.Level_Select 1", "click GamePlay.StartGame", "wait 60");
+		Assert.Equal(2, PlayerPrefs.GetInt("UnlockedLevel"));
 		PlayerPrefs.SetInt("UnlockedLevel", 9);
+		PlayerPrefs.SetInt("SelectedLevel", 9);
 		Run("click UI_Controller.Restart", "click GamePlay.StartGame", "wait 60");
 		Assert.True(Shown("GameCompleteDG"));
 		Assert.False(Shown("LevelCompleteDG"));
