@@ -249,8 +249,7 @@ public class CarCustomization : MonoBehaviour {
 
 			} else {
 				NoCoins.SetActive (true);
-				PriceDialogue.SetActive (false);
-				Front.SetActive (PlayerPrefs.GetInt ("Front") == 1);
+				NoBuy ();
 			}
 			}
 
@@ -263,8 +262,7 @@ public class CarCustomization : MonoBehaviour {
 
 				} else {
 					NoCoins.SetActive (true);
-					PriceDialogue.SetActive (false);
-					Backs.SetActive (PlayerPrefs.GetInt ("Back") == 1);
+					NoBuy ();
 				}
 
 			}
@@ -278,8 +276,7 @@ public class CarCustomization : MonoBehaviour {
 
 				} else {
 					NoCoins.SetActive (true);
-					PriceDialogue.SetActive (false);
-					Silencer.SetActive (PlayerPrefs.GetInt ("Silencer") == 1);
+					NoBuy ();
 				}
 			}
 			if (btnName == "Engine") {
@@ -291,8 +288,7 @@ public class CarCustomization : MonoBehaviour {
 
 				} else {
 					NoCoins.SetActive (true);
-					PriceDialogue.SetActive (false);
-					Engine.SetActive (PlayerPrefs.GetInt ("Engine") == 1);
+					NoBuy ();
 				}
 			}
 		
