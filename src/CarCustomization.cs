@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,8 +15,6 @@ public class CarCustomization : MonoBehaviour {
 	private string btnName;
 	public Text Coin,PriceTxt,SpeedTxt,AccelerationTxt,HandlingTxt;
 	private bool chk;
-	static Dictionary<string, int> cx;
-	static Dictionary<string, int> cy;
 
 	// Use this for initialization
 	void Start () {
