@@ -30,7 +30,7 @@ public class CarCollision : MonoBehaviour {
             GameManager.Score += 50;
 
             GameObject FiftyAnim = Resources.Load("Fifty") as GameObject;
-            GameObject ParticleFx= (GameObject)Instantiate(FiftyAnim);
+            Instantiate(FiftyAnim);
             UI_Controller.instance.Cash_Update();
 
         }

@@ -26,10 +26,10 @@ public class MainMenu : MonoBehaviour
         // Spawns the menu music only when no object tagged "sound" already exists, so it is not
         // doubled after returning to this scene.
         if (GameObject.FindGameObjectWithTag ("sound") == null) {
-			GameObject MainMenuSound = (GameObject)Instantiate (MM_Sound);
+			Instantiate (MM_Sound);
 		}
 		if (GameObject.FindGameObjectWithTag ("sound") == null) {
-			GameObject ss = (GameObject)Instantiate (MM_Sound);
+			Instantiate (MM_Sound);
 		}
 		Time.timeScale = 1;
 		// The button starts from GameManager.sound, as sound stays off when this scene loads again.

@@ -30,11 +30,10 @@ public class UI_Controller : MonoBehaviour {
 	}
 	public void Cash_Update()
 	{
-		int t = GameManager.coinsInaMatch + GameManager.Score;
 		Cash.text = GameManager.coinsInaMatch.ToString ();
         CoinsCollected.text = "COINS COLLECTED : " + GameManager.coinsInaMatch;
 		Score.text = "SCORE : " + GameManager.Score;
-		TotalScore.text = "TOTAL SCORE :" + t;
+		TotalScore.text = "TOTAL SCORE :" + (GameManager.coinsInaMatch + GameManager.Score);
 		HighScore.text = "HIGH SCORE :" + PlayerPrefs.GetInt ("highscore");
 	}
 	public void UpdateVariables()

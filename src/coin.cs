@@ -13,7 +13,7 @@ public class coin : MonoBehaviour
 			PlayerPrefs.SetInt("coins",PlayerPrefs.GetInt("coins")+cash);
 			GameManager.coinsInaMatch+=cash;
             GameObject HunderedFX = Resources.Load("Hundered") as GameObject;
-            GameObject ParticleFx = (GameObject)Instantiate(HunderedFX);
+            Instantiate(HunderedFX);
             UI_Controller.instance.Cash_Update();
 
             // The parent spawner is flagged before this coin is destroyed so it can start its
