@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class CoinsRespawn : MonoBehaviour {
+public class CoinsRespawn : MonoBehaviour {
 
     GameObject coin;
     Vector3 coinsPos;
